@@ -149,7 +149,7 @@ namespace TORVILOR
 
             if (GetChannelName() == "HUAWEI")
             {
-                List<Dictionary<string, object>> productInfoList = GetProductInfoList();
+                List<object> productInfoList = GetProductInfoList();
                 foreach (Dictionary<string, object> product in productInfoList)
                 {
                     if ((string)(product["productID"]) == iapId)
@@ -244,7 +244,7 @@ namespace TORVILOR
 
         public override void ShowInterstitialOnPlayButton()
         {
-            if (!WJUtils.CanClick("playClick", LBNative.MIN_PLAYBUTTON_AD_INTERVAL))
+            if (!LBUnityHelper.CanClick("playClick", LBNative.MIN_PLAYBUTTON_AD_INTERVAL))
             {
                 return;
             }
@@ -272,7 +272,7 @@ namespace TORVILOR
             }
             else
             {
-                CallRating(false, title, msg, rateUrl);
+                CallRating(false, title, msg, rateUrl, false);
             }
 
         }
@@ -328,6 +328,7 @@ namespace TORVILOR
         override protected void AddLocalNotification(string notifiText, float waitSecond, bool clearAllNotifi = false, string soundFileName = "notifi.mp3")
         {
             string param = string.Format("{0}|{1}|{2}|{3}", notifiText, waitSecond, (clearAllNotifi ? "1" : "0"), soundFileName);
+            CallAction_Void(ACTION_ADD_LOCAL_NOTIFICATION, param);
         }
 
         public override bool IsGetFreeRewardVideoReady(bool removeGetFreeByAdsRemoved = true, string getFreeLockKey = "")

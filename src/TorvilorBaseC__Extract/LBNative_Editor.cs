@@ -164,7 +164,7 @@ namespace TORVILOR
                 pixHeight = (float)(90 * 1);
             }
             //スケール差を補正
-            float displayScaleTimes = LBNative.getIOSDisplayScaleTimes();
+            float displayScaleTimes = getIOSDisplayScaleTimes();
 
             float x, y;
             x = pixWidth * displayScaleTimes;
@@ -206,7 +206,7 @@ namespace TORVILOR
 
         public override void FirstTimeRating(string title, string msg, string rateUrl)
         {
-            CallRating(false, title, msg, rateUrl);
+            CallRating(false, title, msg, rateUrl, false);
         }
 
         public override string GetDeviceType()

@@ -123,7 +123,7 @@ namespace TORVILOR
                 pixHeight = (float)(90 * 1);
             }
             //スケール差を補正
-            float displayScaleTimes = LBNative.getIOSDisplayScaleTimes();
+            float displayScaleTimes = getIOSDisplayScaleTimes();
 
             float x, y;
             x = pixWidth * displayScaleTimes;

@@ -135,7 +135,7 @@ namespace TORVILOR
                 pixHeight = (float)(90 * 1);
             }
             //スケール差を補正
-            float displayScaleTimes = LBNative.getIOSDisplayScaleTimes();
+            float displayScaleTimes = getIOSDisplayScaleTimes();
 
             float x, y;
             x = pixWidth * displayScaleTimes;
@@ -158,7 +158,7 @@ namespace TORVILOR
 
         public override void ShowInterstitialOnPlayButton()
         {
-            if (!WJUtils.CanClick("playClick", LBNative.MIN_PLAYBUTTON_AD_INTERVAL))
+            if (!LBUnityHelper.CanClick("playClick", LBNative.MIN_PLAYBUTTON_AD_INTERVAL))
             {
                 return;
             }

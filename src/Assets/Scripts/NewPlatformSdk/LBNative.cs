@@ -13,6 +13,39 @@ namespace TORVILOR
         static GameObject messageHandler;
         const string OBJ_INTERFACE = "_LBLibraryUnity_";
 
+        public const float MIN_PLAYBUTTON_AD_INTERVAL = 1f;
+
+        public const int ACTION_SHOW_TIP = 7;
+        public const int ACTION_BUY_PRODUCT = 11;
+        public const int ACTION_GET_PACKAGE_NAME = 73;
+        public const int ACTION_UNITY_OPEN_HUAWEI_GIFT_CODE = 109;
+        public const int ACTION_IAP_CONSUME_ALL = 137;
+        public const int ACTION_SHOW_SELECT = 201;
+        public const int ACTION_GET_PACKAGE_RSA_PUB = 202;
+        public const int ACTION_SET_ANDROID_NEW_TORVILOR_VERSION = 203;
+        public const int ACTION_GET_SAVE_ALBUM_PATH = 204;
+        public const int ACTION_SAVE_COLLECT_IMAGE = 205;
+        public const int ACTION_OPEN_ALBUM = 206;
+        public const int ACTION_UNITY_START_BANNER = 207;
+        public const int ACTION_TOGGLE_AD_API = 208;
+        public const int ACTION_GET_CHARTBOOST_IS_INTERSTITIAL_READY = 209;
+        public const int ACTION_RATE_STORE = 210;
+        public const int ACTION_GET_DEVICE_TYPE = 211;
+        public const int ACTION_GET_GOOGLE_BILLING_STORE_NAME = 212;
+        public const int ACTION_GET_CHANNEL_NAME = 213;
+        public const int ACTION_GET_DEVICE_INFO_IOS = 214;
+        public const int ACTION_GET_DEVICE_INFO_ANDROID = 215;
+        public const int ACTION_GET_DEVICE_UUID = 216;
+        public const int ACTION_GET_DEVICE_IDFV = 217;
+        public const int ACTION_GET_DEVICE_DENSITY = 218;
+        public const int ACTION_GET_DEVICE_MODEL = 219;
+        public const int ACTION_ADD_LOCAL_NOTIFICATION = 220;
+        public const int ACTION_TAPJOY_GET_FREE_REWARD_VIDEO_IS_READY = 221;
+        public const int ACTION_TAPJOY_PLAY_GET_FREE_REWARD_VIDEO = 222;
+        public const int ACTION_SET_GDPR_ADS_CONSENT = 223;
+        public const int ACTION_GET_GDPR_ADS_CONSENT = 224;
+        public const int ACTION_IOS_IMPACT_FEEDBACK = 225;
+
 
         public event Action OnRealNameAuthenticationSuceess;
         public event Action OnRealNameAuthenticationUIClose;
@@ -91,7 +124,10 @@ namespace TORVILOR
         public abstract void ShowInterstitialOnPlayButton();
         public abstract void FirstTimeRating(string title, string msg, string rateUrl);
         public abstract string GetPlatformStoreName();
-        public abstract string GetChannelName();
+        public virtual string GetChannelName()
+        {
+            return CallAction_Retstr(ACTION_GET_CHANNEL_NAME);
+        }
         public abstract string GetDeviceOSFullname();
         protected abstract void AddLocalNotification(string notifiText, float waitSecond, bool clearAllNotifi = false, string soundFileName = "notifi.mp3");
         //激励视频   
@@ -319,7 +355,7 @@ namespace TORVILOR
                     return true;
                 case 11:
                     SetInAppPurchased(value, true);
-                    if (WJUtils.s_removeAdsByPurchaseAnything)
+                    if (s_removeAdsByPurchaseAnything)
                     {
                         SetBannerRemoved(true);
                         RemoveBanner();
@@ -369,7 +405,7 @@ namespace TORVILOR
 
         public virtual void CheckSubscriptionActive()
         {
-            WJUtils.CallAction_Void(128, "");
+            CallAction_Void(128, "");
         }
 
         [Obsolete("苹果内购的Restore功能，安卓不支持\tHCG的内购使用第三方收据验证，已重新用IapManager.cs进行封装，不使用这个Action进行调用", true)]
@@ -796,7 +832,7 @@ namespace TORVILOR
         //本地推送
         public virtual void RegisterNotification()
         {
-            WJUtils.CallAction_Void(123, "");
+            CallAction_Void(123, "");
         }
 
         public virtual void ClearAllLocalNotifications()
@@ -1034,7 +1070,7 @@ namespace TORVILOR
         // setMaxUserID
         public void SetMaxUserID(string userID)
         {
-            WJUtils.CallAction_Void(7031, userID);
+            CallAction_Void(7031, userID);
         }
         #endregion
     }
