@@ -40,7 +40,7 @@ namespace LBNativeExample
             GameObject btnsRoot = new GameObject("BtnsRoot");
             for (int i = 1; i <= 9; i++)
             {
-                new GameObject("Btn" + i).AddComponent<Button>().transform.SetParent(btnsRoot.transform, false);
+                AddChild(btnsRoot, "Btn" + i).AddComponent<Button>();
             }
 
             GameObject prefab = new GameObject("TestMessageBox");

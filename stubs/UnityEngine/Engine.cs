@@ -282,7 +282,7 @@ namespace UnityEngine
 
         public void CallStatic(string methodName, params object[] args)
         {
-            m_class.GetMethod(methodName, BindingFlags.Public | BindingFlags.Static).Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
+            CallStatic<object>(methodName, args);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
