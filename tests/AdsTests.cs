@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -104,6 +105,8 @@ namespace TORVILOR.Tests
         [Fact]
         public void FeedListAndFloatAdsSendTheirPlaces()
         {
+            // a device whose locale writes a decimal comma
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Native.ShowFeedList(1, 2.5f, 300, 50.25f);
             Native.HideFeedList();
             Native.StartFeedList();

@@ -73,6 +73,8 @@ namespace TORVILOR.Tests
             GDPRConsentStatus[] consent = new[] { "00", "01", "10", "11" }
                 .Select(answer => { ios.answers[LBNative.ACTION_GET_GDPR_ADS_CONSENT] = answer; return ios.GetGDPRAdsConsent(); }).ToArray();
             Assert.Equal(new[] { GDPRConsentStatus.SDK_NOT_INITIALIZED, GDPRConsentStatus.SDK_NOT_INITIALIZED, GDPRConsentStatus.NO_USER_CONSENT, GDPRConsentStatus.HAS_USER_CONSENT }, consent);
+            // the fixed reply of the blank native side is no consent
+            Assert.Equal(GDPRConsentStatus.SDK_NOT_INITIALIZED, new LBNative_IOS().GetGDPRAdsConsent());
 
             ios.answers[LBNative.ACTION_GET_DEVICE_UUID] = "uuid";
             Assert.Equal("uuid", ios.GetDeviceUID());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -150,6 +151,7 @@ namespace TORVILOR.Tests
         {
             bool gift = false;
             Native.OnHuaWeiGiftCodeSuccessed += () => gift = true;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Native.GameCenterLogin();
             Native.GameCenterShowLeaderBoard();
             Native.GameCenterShowAchievement();

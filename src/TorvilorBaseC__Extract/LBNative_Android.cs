@@ -375,10 +375,12 @@ namespace TORVILOR
                 {
                     return GDPRConsentStatus.NO_USER_CONSENT;
                 }
-                else
+                else if (res.Equals("11"))
                 {
                     return GDPRConsentStatus.HAS_USER_CONSENT;
                 }
+
+                return GDPRConsentStatus.SDK_NOT_INITIALIZED;
             }
             else
             {

@@ -273,10 +273,12 @@ namespace TORVILOR
             {
                 return GDPRConsentStatus.NO_USER_CONSENT;
             }
-            else
+            else if (res.Equals("11"))
             {
                 return GDPRConsentStatus.HAS_USER_CONSENT;
             }
+
+            return GDPRConsentStatus.SDK_NOT_INITIALIZED;
         }
 
         public override void PlayUIImpactFeedback(int type)

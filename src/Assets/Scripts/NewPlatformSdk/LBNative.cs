@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using PlistCS;
@@ -622,10 +623,10 @@ namespace TORVILOR
         /// <param name="height"></param>
         public virtual void ShowFeedList(float x, float y, float width, float height)
         {
-            string finalParam = x.ToString("0.00") + "|||" +
-                     y.ToString("0.00") + "|||" +
-                     width.ToString("0.00") + "|||" +
-                     height.ToString("0.00");
+            string finalParam = x.ToString("0.00", CultureInfo.InvariantCulture) + "|||" +
+                     y.ToString("0.00", CultureInfo.InvariantCulture) + "|||" +
+                     width.ToString("0.00", CultureInfo.InvariantCulture) + "|||" +
+                     height.ToString("0.00", CultureInfo.InvariantCulture);
             CallAction_Void(139, finalParam);
         }
 
@@ -653,7 +654,7 @@ namespace TORVILOR
         /// </summary>
         public virtual void ShowFloatAds(float x, float y)
         {
-            string finalParam = x.ToString("0.00") + ',' + y.ToString("0.00");
+            string finalParam = x.ToString("0.00", CultureInfo.InvariantCulture) + ',' + y.ToString("0.00", CultureInfo.InvariantCulture);
             CallAction_Void(7021, finalParam);
         }
 
@@ -940,7 +941,7 @@ namespace TORVILOR
         // 提交体验奖杯
         public virtual void GameCenterSubmitAchievement(float percent, string achievement)
         {
-            String params1 = String.Format("{0:F2},{1}", percent, achievement);
+            String params1 = String.Format(CultureInfo.InvariantCulture, "{0:F2},{1}", percent, achievement);
             CallAction_Void(62, params1);
         }
         /**最新的激励视频相关接口**/
