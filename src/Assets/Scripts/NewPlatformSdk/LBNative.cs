@@ -389,7 +389,7 @@ namespace TORVILOR
                     if (!WJSound2D.Mute)
                         AudioListener.volume = 1;
                     return true;
-                case 109:
+                case ACTION_UNITY_OPEN_HUAWEI_GIFT_CODE:
                     if (OnHuaWeiGiftCodeSuccessed != null)
                         OnHuaWeiGiftCodeSuccessed();
                     return true;
@@ -499,7 +499,7 @@ namespace TORVILOR
         /// 消息框 titleAndMessage使用 '|' 作为分隔
         public virtual void ShowMessageBox(String titleAndMessage)
         {
-            this.CallAction_Void_Callback(7, -1, titleAndMessage, null);
+            this.CallAction_Void_Callback(ACTION_SHOW_TIP, -1, titleAndMessage, null);
         }
 
         /// 消息框（分别指定标题和信息）
@@ -811,7 +811,7 @@ namespace TORVILOR
 
         public string GetPackageName()
         {
-            return CallAction_Retstr(73);
+            return CallAction_Retstr(ACTION_GET_PACKAGE_NAME);
         }
 
         public virtual string GetCompassBIStyleDeviceType()
