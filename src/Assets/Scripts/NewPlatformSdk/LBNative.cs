@@ -74,7 +74,7 @@ namespace TORVILOR
         protected bool s_iapDisabled = false;
         protected List<object> sProductInfoListCache;
 
-        protected Action<int, string> d;
+        protected Action<int, string> lastCallbackDelegate;
 
         protected string s_lastWatchGetFreeLockKey = string.Empty;
         protected Dictionary<string, bool> s_getFreeUnlockedMap = new Dictionary<string, bool>();//有就是解锁 没有就是锁住
@@ -252,8 +252,8 @@ namespace TORVILOR
 
                 string funcName = resultString.Substring(0, ix);
 
-                string params2 = resultString.Substring(ix + 1, resultString.Length - ix - 1);
-                Broadcast(funcName, params2);
+                string funcParam = resultString.Substring(ix + 1, resultString.Length - ix - 1);
+                Broadcast(funcName, funcParam);
 
                 return;
             }
@@ -262,9 +262,9 @@ namespace TORVILOR
             if (ret == true)
                 return;
 
-            if (d != null)
+            if (lastCallbackDelegate != null)
             {
-                d(callbackTag, resultString);
+                lastCallbackDelegate(callbackTag, resultString);
             }
         }
 
@@ -362,7 +362,7 @@ namespace TORVILOR
                         RemoveBanner();
 
                     }
-                    if (d == null && action == 11)
+                    if (lastCallbackDelegate == null && action == 11)
                     {
                         if (OnInAppPurchaseRetrySuccess != null)
                         {

@@ -121,7 +121,7 @@ namespace TORVILOR
 
         public override void CallAction_Void_Callback(int actiontype, int callbackTag, string param = "", Action<int, string> callbackDelegate = null)
         {
-            d = callbackDelegate;
+            lastCallbackDelegate = callbackDelegate;
             using (AndroidJavaClass ajc = new AndroidJavaClass("wj.utils.LBLibraryAndroidUnity"))
             {
                 ajc.CallStatic("android_callaction_void_callback", actiontype, callbackTag, param);

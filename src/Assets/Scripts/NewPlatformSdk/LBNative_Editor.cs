@@ -39,7 +39,7 @@ namespace TORVILOR
         {
             Debug.Log("CallAction_Void_Callback: " + actiontype + ", param:" + param);
 
-            d = callbackDelegate;
+            lastCallbackDelegate = callbackDelegate;
         }
 
         public override string CallAction_Retstr(int actiontype, string param = "")

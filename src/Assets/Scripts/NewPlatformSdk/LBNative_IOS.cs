@@ -46,7 +46,7 @@ namespace TORVILOR
 
         public override void CallAction_Void_Callback(int actiontype, int callbackTag, string param = "", Action<int, string> callbackDelegate = null)
         {
-            d = callbackDelegate;
+            lastCallbackDelegate = callbackDelegate;
         }
 
         public override string CallAction_Retstr(int actiontype, string param = "")
