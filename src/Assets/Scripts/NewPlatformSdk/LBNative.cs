@@ -258,8 +258,7 @@ namespace TORVILOR
                 return;
             }
             //添加处理功能
-            bool ret = HandleActionCallback(callbackTag, resultString, action);
-            if (ret == true)
+            if (HandleActionCallback(callbackTag, resultString, action))
                 return;
 
             if (lastCallbackDelegate != null)
@@ -763,7 +762,7 @@ namespace TORVILOR
         //************仅国内安卓渠道直接使用安卓代码进行判断************
         public bool IsAndroidNotchSupport()
         {
-            float aspectRatio = (float)Screen.width / (float)Screen.height;
+            float aspectRatio = (float)Screen.width / Screen.height;
             float OriginalROW = 9f / 16f;
             return (aspectRatio < OriginalROW);
         }
@@ -934,15 +933,13 @@ namespace TORVILOR
         // 提交Score
         public virtual void GameCenterSubmitScore(long score, string category)
         {
-            String params1 = score + "," + category;
-            CallAction_Void(61, params1);
+            CallAction_Void(61, score + "," + category);
         }
 
         // 提交体验奖杯
         public virtual void GameCenterSubmitAchievement(float percent, string achievement)
         {
-            String params1 = String.Format(CultureInfo.InvariantCulture, "{0:F2},{1}", percent, achievement);
-            CallAction_Void(62, params1);
+            CallAction_Void(62, String.Format(CultureInfo.InvariantCulture, "{0:F2},{1}", percent, achievement));
         }
         /**最新的激励视频相关接口**/
 

@@ -221,13 +221,8 @@ namespace TORVILOR
 
         public override Vector2 GetBannerRealSize(char adSize)
         {
-            string strAdSize = "" + adSize;
-
-            Vector2 realSize;
-
-            string strPos = CallAction_Retstr(102, strAdSize);
-            realSize = LBUnityHelper.ParsePositionString(strPos);
-            return realSize;
+            string strPos = CallAction_Retstr(102, adSize.ToString());
+            return LBUnityHelper.ParsePositionString(strPos);
         }
 
         public override bool IsInterstitialReady()
@@ -235,11 +230,7 @@ namespace TORVILOR
             if (IsBannerRemoved())
                 return false;
 
-            string isInterstitialReady = CallAction_Retstr(ACTION_GET_CHARTBOOST_IS_INTERSTITIAL_READY);
-            if (isInterstitialReady == "1")
-                return true;
-            else
-                return false;
+            return CallAction_Retstr(ACTION_GET_CHARTBOOST_IS_INTERSTITIAL_READY) == "1";
         }
 
         public override void ShowInterstitialOnPlayButton()

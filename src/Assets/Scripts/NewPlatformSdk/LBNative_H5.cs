@@ -104,32 +104,28 @@ namespace TORVILOR
 
             if (adSize == '1')
             {
-                pixWidth = (float)(320 * 1);
-                pixHeight = (float)(50 * 1);
+                pixWidth = 320;
+                pixHeight = 50;
             }
             else if (adSize == '2')
             {
-                pixWidth = (float)(300 * 1);
-                pixHeight = (float)(250 * 1);
+                pixWidth = 300;
+                pixHeight = 250;
             }
             else if (adSize == '3')
             {
-                pixWidth = (float)(468 * 1);
-                pixHeight = (float)(60 * 1);
+                pixWidth = 468;
+                pixHeight = 60;
             }
             else if (adSize == '4')
             {
-                pixWidth = (float)(728 * 1);
-                pixHeight = (float)(90 * 1);
+                pixWidth = 728;
+                pixHeight = 90;
             }
             //スケール差を補正
             float displayScaleTimes = getIOSDisplayScaleTimes();
 
-            float x, y;
-            x = pixWidth * displayScaleTimes;
-            y = pixHeight * displayScaleTimes;
-
-            return new Vector2(x, y);
+            return new Vector2(pixWidth * displayScaleTimes, pixHeight * displayScaleTimes);
         }
 
         public override bool IsInterstitialReady()
@@ -137,11 +133,7 @@ namespace TORVILOR
             if (IsBannerRemoved())
                 return false;
 
-            string isInterstitialReady = CallAction_Retstr(ACTION_GET_CHARTBOOST_IS_INTERSTITIAL_READY);
-            if (isInterstitialReady == "1")
-                return true;
-            else
-                return false;
+            return CallAction_Retstr(ACTION_GET_CHARTBOOST_IS_INTERSTITIAL_READY) == "1";
         }
 
         public override void ShowInterstitialOnPlayButton()
@@ -170,12 +162,12 @@ namespace TORVILOR
 
         public override string GetDeviceType()
         {
-            float normalRatio = ((float)Screen.width) / ((float)Screen.height);
-            float r = ((float)Screen.height) / ((float)Screen.width);
+            float normalRatio = (float)Screen.width / Screen.height;
+            float r = (float)Screen.height / Screen.width;
             float iPhone3_4ratioHW = (float)2 / 3;//0.6666667
             float iPhone5_6ratioHW = 0.5633803f;
             float iPad1_4ratioHW = (float)3 / 4;//0.75
-            float iPadProratioHW = (float)0.69849246231155778894472361809045f;
+            float iPadProratioHW = 0.69849246231155778894472361809045f;
             float iPhoneXratioHW = 0.46182266f;
             float iPhoneXR_11ratioHW = 0.46205357f;
             float iPhoneXsMAX_11ProMAXratioHW = 0.46205357f;
