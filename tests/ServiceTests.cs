@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using wj.utils;
 using Xunit;
@@ -24,10 +25,10 @@ namespace TORVILOR.Tests
         public void MessageBoxesOpenTheDevicesDialogsAndTheAnswerComesBack()
         {
             List<string> answers = new List<string>();
+            Native.ShowMessageBoxYesNo("T", "M", 4, (tag, value) => answers.Add(tag + ":" + value));
             Native.ShowMessageBox("T|M");
             Native.ShowMessageBox("T", "M");
-            Native.ShowMessageBoxYesNo("T", "M", 4, (tag, value) => answers.Add(tag + ":" + value));
-            Assert.Equal(new[] { "7 -1 T|M", "7 -1 T|M", "201 4 T|M" }, LBLibraryAndroidUnity.Calls.Select(c => c.Action + " " + c.Tag + " " + c.Param));
+            Assert.Equal(new[] { "201 4 T|M", "7 0 T|M", "7 0 T|M" }, LBLibraryAndroidUnity.Calls.Select(c => c.Action + " " + c.Tag + " " + c.Param));
 
             LBLibraryAndroidUnity.Reply(4, "0", 201);
             Assert.Equal(new[] { "4:0" }, answers);
@@ -67,6 +68,10 @@ namespace TORVILOR.Tests
 
             LBLibraryAndroidUnity.Calls.Clear();
             LBCaptureHelper.CaptureScreenshot();
+            FieldInfo last = typeof(LBCaptureHelper).GetField("s_lastScreenshot", BindingFlags.NonPublic | BindingFlags.Static);
+            Texture2D first = (Texture2D)last.GetValue(null);
+            LBCaptureHelper.CaptureScreenshot();
+            Assert.True(first == null);
             Native.SaveLastScreenshotToSystemAlbum("Game");
             AssertSavedAndScanned();
         }

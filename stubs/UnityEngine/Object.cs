@@ -138,6 +138,8 @@ namespace UnityEngine
                 component.m_gameObject.m_components.Remove(component);
                 component.m_destroyed = true;
             }
+            else if (!ReferenceEquals(obj, null))
+                obj.m_destroyed = true;
         }
     }
 

@@ -68,7 +68,7 @@ namespace TORVILOR
 
         public override void ShowMessageBox(string titleAndMessage)
         {
-            CallAction_Void_Callback(ACTION_SHOW_TIP, -1, titleAndMessage);
+            CallAction_Void(ACTION_SHOW_TIP, titleAndMessage);
         }
 
         public override void ShowMessageBoxYesNo(string titleAndMessage, int callbackTag, Action<int, string> callback)

@@ -10,6 +10,8 @@ namespace TORVILOR
         // Takes the screen and keeps it as the last screenshot
         public static void CaptureScreenshot()
         {
+            if (s_lastScreenshot != null)
+                Object.Destroy(s_lastScreenshot);
             s_lastScreenshot = ScreenCapture.CaptureScreenshotAsTexture();
         }
 
